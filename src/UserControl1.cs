@@ -289,7 +289,7 @@ namespace UserControlSdcardWriterReader
 
 
                         // BinFile.dat is the image that is written to the card: a 16-byte prefix
-                        // followed by the raw bytes of station.apx.
+                        // followed by the raw bytes of Station.apx.
                         BinaryWriter bw = new BinaryWriter(binfi.OpenWrite());
                         // write the header of the writing 
                         bw.Write((UInt32)0x10);
@@ -297,7 +297,7 @@ namespace UserControlSdcardWriterReader
                         bw.Write((UInt32)0);
                         bw.Write((UInt32)0);
 
-                        string sfile = shortPathWorkingDirectory + "/tmp/BinAppli/station.apx";
+                        string sfile = shortPathWorkingDirectory + "/tmp/BinAppli/Station.apx";
 
                         FileInfo sourceFile = new FileInfo(sfile);
 
