@@ -36,7 +36,7 @@ namespace UserControlSdcardWriterReader
         /// <summary>
         /// Returns the capacity in bytes, or 0 when the device cannot be opened or queried.
         /// </summary>
-        public uint DiskSize(string vol)
+        public long DiskSize(string vol)
         {
             // 変数宣言
             IntPtr handle;
@@ -78,8 +78,9 @@ namespace UserControlSdcardWriterReader
                 // ドライブジオメトリ情報取得
                 DISK_GEOMETRY geo = (DISK_GEOMETRY)Marshal.PtrToStructure(ptr, geoType);
                 // Capacity is bytes per sector × cylinders × sectors per track × tracks per
-                // cylinder, e.g. 512 × 10 × 63 × 255 = 82,252,800.
-                uint totalSize = (uint)geo.BytesPerSector * (uint)geo.Cylinders * (uint)geo.SectorsPerTrack * (uint)geo.TracksPerCylinder;
+                // cylinder, e.g. 512 × 10 × 63 × 255 = 82,252,800. The 64-bit cylinder count keeps
+                // the product in 64 bits, so cards over 4 GB are not wrapped.
+                long totalSize = geo.BytesPerSector * geo.Cylinders * geo.SectorsPerTrack * geo.TracksPerCylinder;
 
                 return totalSize;
             }

@@ -238,6 +238,7 @@ namespace UserControlSdcardWriterReader
                     }
 
                     process.WaitForExit();
+                    process.Close();
                 }
                 else
                 {
@@ -273,8 +274,13 @@ namespace UserControlSdcardWriterReader
                     logTextBox.AppendText("write the header block\r\n");
 
                     // The header goes into the 16 KB block that ends exactly where the image
-                    // starts; see the last addition in getSdcardOffset.
-                    Head.WriteHeaderOntoSDcard(this.driveSdcard, SdcardOffset - 0x4000);
+                    // starts; see the last addition in getSdcardOffset. Without it, the image is
+                    // not written either.
+                    if (!Head.WriteHeaderOntoSDcard(this.driveSdcard, SdcardOffset - 0x4000))
+                    {
+                        logTextBox.AppendText("Error writing the header block on SD Card\r\n");
+                        return;
+                    }
 
                     logTextBox.AppendText("write the apx file\r\n");
                     //write the embedded File onto the sdcard.
@@ -350,10 +356,12 @@ namespace UserControlSdcardWriterReader
                         }
 
                         process.WaitForExit();
+                        process.Close();
 
                     }
                     catch (Exception E)
                     {
+                        logTextBox.AppendText("Error writing on SD Card: " + E.Message + "\r\n");
                         Console.WriteLine("{0} Exception caught.", E);
                     }
                 }
@@ -613,6 +621,7 @@ namespace UserControlSdcardWriterReader
 
                         }
                         process.WaitForExit();
+                        process.Close();
                     }
                 }
             }
@@ -729,6 +738,7 @@ namespace UserControlSdcardWriterReader
                     // The wait is capped at one second; output has already been read to the end at
                     // this point.
                     process.WaitForExit(1000);
+                    process.Close();
 
                     // Both checks read files the extraction has just placed in tmp, so they must
                     // run after it.
@@ -839,6 +849,7 @@ namespace UserControlSdcardWriterReader
                     }
 
                     process.WaitForExit();
+                    process.Close();
 
                 }
                 else
@@ -884,9 +895,12 @@ namespace UserControlSdcardWriterReader
             UInt32 offset = 0;
             DiskInfo di = new DiskInfo();
 
-            SdcardSize = (int)di.DiskSize(drive);
-            // Whole megabytes, truncated: 1,973,000,000 bytes gives 1973.
-            SdcardSize /= (1000000);
+            // Whole megabytes, truncated: 1,973,000,000 bytes gives 1973. The division comes
+            // before the cast, so a card over 2 GB still fits in an int.
+            SdcardSize = (int)(di.DiskSize(drive) / 1000000);
+            // A card that could not be queried has no offset; the callers report it.
+            if (SdcardSize == 0)
+                return 0;
 
             // The decimal thresholds are compared against an integer, so 460.8 behaves as "461 or
             // more", and so on.

@@ -95,7 +95,7 @@ namespace UserControlSdcardWriterReader
 
             // Must run before the fields below are filled, because it sets fileSize, Signatures
             // and the apx date parts. If it throws, it catches the exception and those values stay
-            // zero.
+            // zero, the size included, so WriteHeaderOntoSDcard writes nothing.
             retrieveDataFromApx();
 
             // The int constant is stored in a UInt32 field, so it is written as 4 bytes.
@@ -184,9 +184,14 @@ namespace UserControlSdcardWriterReader
         /// be written to the the specified sector of 512 Bytes.
         /// </summary>
         /// <param name="driveSdcard">Driveletter of the selected SdCard by the user.</param>
-        /// <returns>Returns true once the header file has been written and the write program was invoked.</returns>
+        /// <returns>Returns true once the header file has been written and the write program reported no
+        /// ERROR; false when the apx could not be read or the program could not be run or failed.</returns>
         public bool WriteHeaderOntoSDcard(string driveSdcard, uint physAddress)
         {
+            // A size of 0 means the apx was not read, and a header of zeros must not reach the card.
+            if (fileSize == 0)
+                return false;
+
             // The file name is fixed, so each call writes the same file that psdwrite.exe then
             // reads.
             string filePath = workingDirectory + @"/tmp/BinAppli/HeaderBinFile.dat";
@@ -270,15 +275,19 @@ namespace UserControlSdcardWriterReader
                 startInfo.UseShellExecute = false;
                 startInfo.RedirectStandardOutput = true;
                 Process p = Process.Start(startInfo);
-                // This blocks the calling thread until the tool exits. The exit code is not read.
+                // The output is read to the end before the wait, so the tool never blocks on a
+                // full pipe. As for the other calls, its failure is an "ERROR" in that output.
+                string output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
+                p.Close();
+                return !output.Contains("ERROR");
             }
             catch (Exception e)
             {
-                // A failure to start the tool is only logged here. The method still returns true.
+                // A failure to start the tool is logged here and reported to the caller.
                 Console.WriteLine("{0} Exception caught.", e);
+                return false;
             }
-            return true;
         }
 
         /// <summary>
@@ -336,6 +345,9 @@ namespace UserControlSdcardWriterReader
             }
             catch (Exception e)
             {
+                // The size marks the apx as not read, even when the native call failed after it
+                // was set.
+                fileSize = 0;
                 Console.WriteLine("{0} Exception caught.", e);
             }
         }

@@ -42,13 +42,13 @@ namespace Tests
         }
 
         [Fact]
-        public void ReadSdWithoutACardLogsTheError()
+        public void ReadSdWithoutACardIsRefused()
         {
             using (Host host = new Host())
             {
                 host.Select("E:");
                 host.Press("readSdBtn");
-                Assert.Contains("Error reading SD Card", host.Log);
+                Assert.Contains("Seems to have a problem with this sdcard", host.Log);
             }
         }
 
@@ -56,6 +56,7 @@ namespace Tests
         [Theory]
         [InlineData(64 * Host.MiB, "02808000")]
         [InlineData(32 * Host.MiB, "01008000")]
+        [InlineData(8192 * Host.MiB, "80008000")]
         public void HeaderDumpsTheHeaderBlock(long size, string headerOffset)
         {
             using (Host host = new Host())

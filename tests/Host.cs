@@ -89,7 +89,7 @@ namespace Tests
             closer.Dispose();
         }
 
-        /// <summary>A .stu archive holding flags.ctx, station.ctx and BinAppli/Station.apx.</summary>
+        /// <summary>A .stu archive holding flags.ctx, station.ctx and BinAppli/Station.apx (left out when apx is null).</summary>
         public static string Stu(byte[] flags, byte[] station, byte[] apx)
         {
             string path = Path.Combine(Folder, "test.stu");
@@ -98,7 +98,8 @@ namespace Tests
             {
                 Add(zip, "flags.ctx", flags);
                 Add(zip, "station.ctx", station);
-                Add(zip, "BinAppli/Station.apx", apx);
+                if (apx != null)
+                    Add(zip, "BinAppli/Station.apx", apx);
             }
             return path;
         }
