@@ -276,7 +276,7 @@ namespace UserControlSdcardWriterReader
                     // The header goes into the 16 KB block that ends exactly where the image
                     // starts; see the last addition in getSdcardOffset. Without it, the image is
                     // not written either.
-                    if (!Head.WriteHeaderOntoSDcard(this.driveSdcard, SdcardOffset - 0x4000))
+                    if (!Head.WriteHeaderOntoSDcard(this.driveSdcard, SdcardOffset - Constants.sdc_APPLI_HEADER_AREA_SIZE))
                     {
                         logTextBox.AppendText("Error writing the header block on SD Card\r\n");
                         return;
@@ -782,9 +782,9 @@ namespace UserControlSdcardWriterReader
                     info.FileName = shortPathWorkingDirectory + "/psdread.exe";
                     // The offset is moved to the header block only to build the argument, then
                     // restored so SdcardOffset still points at the image.
-                    SdcardOffset -= 0x4000;
+                    SdcardOffset -= Constants.sdc_APPLI_HEADER_AREA_SIZE;
                     info.Arguments = driveSdcard + " 0x" + SdcardOffset.ToString("X8") + " 0x200 ";
-                    SdcardOffset += 0x4000;
+                    SdcardOffset += Constants.sdc_APPLI_HEADER_AREA_SIZE;
                     info.UseShellExecute = false;
                     info.RedirectStandardOutput = true;
 
@@ -908,36 +908,36 @@ namespace UserControlSdcardWriterReader
             {
                 // For example a 2000 MB card gets 0x80000000, plus 0xC000 below, giving
                 // 0x8000C000.
-                offset = 0x80000000;
+                offset = Constants.SDC_HC_OFFSET;
             }
             else if (SdcardSize > 900)
             {
-                offset = 0x32000000;
+                offset = Constants.SDC_1G_OFFSET;
             }
             else if (SdcardSize > 460.8)
             {
-                offset = 0x19000000;
+                offset = Constants.SDC_512_OFFSET;
             }
             else if (SdcardSize > 230.4)
             {
-                offset = 0x0C800000;
+                offset = Constants.SDC_256_OFFSET;
             }
             else if (SdcardSize > 115.2)
             {
-                offset = 0x06400000;
+                offset = Constants.SDC_128_OFFSET;
             }
             else if (SdcardSize > 57.6)
             {
-                offset = 0x02800000;
+                offset = Constants.SDC_64_OFFSET;
             }
             else if (SdcardSize > 28.8)
             {
                 // Cards of 28 MB or less keep a base of 0 and get only the 0xC000 added below.
-                offset = 0x01000000;
+                offset = Constants.SDC_32_OFFSET;
             }
             // 0x8000 plus 0x4000 adds 0xC000 to every base offset.
-            offset += (2 * 0x4000); //32k reserved at the beginning
-            offset += (0x4000);     // 16k for header
+            offset += Constants.sdc_SE_CTL_AREA_SIZE + Constants.sdc_SE_FR_AREA_SIZE; //32k reserved at the beginning
+            offset += Constants.sdc_APPLI_HEADER_AREA_SIZE;     // 16k for header
             return offset;
         }
     }
