@@ -261,7 +261,7 @@ namespace UserControlSdcardWriterReader
         {
             // The header object is built before the checks, from the working directory and the
             // name Station.apx.
-            Header Head = new Header(shortPathWorkingDirectory, "Station.apx");
+            Header header = new Header(shortPathWorkingDirectory, "Station.apx");
             // Both flags are set only by chooseFileBtn_Click, so writing requires a successfully
             // extracted archive that passed both checks.
             if (applicationBuilt && isM340)
@@ -276,7 +276,7 @@ namespace UserControlSdcardWriterReader
                     // The header goes into the 16 KB block that ends exactly where the image
                     // starts; see the last addition in getSdcardOffset. Without it, the image is
                     // not written either.
-                    if (!Head.WriteHeaderOntoSDcard(this.driveSdcard, SdcardOffset - Constants.sdc_APPLI_HEADER_AREA_SIZE))
+                    if (!header.WriteHeaderOntoSDcard(this.driveSdcard, SdcardOffset - Constants.sdc_APPLI_HEADER_AREA_SIZE))
                     {
                         logTextBox.AppendText("Error writing the header block on SD Card\r\n");
                         return;
@@ -389,8 +389,8 @@ namespace UserControlSdcardWriterReader
         {
             try
             {
-                string xmlflagpathIn = shortPathWorkingDirectory + "\\tmp\\flags.ctx";
-                using (BinaryReader b = new BinaryReader(new FileStream(xmlflagpathIn, FileMode.Open, FileAccess.Read)))
+                string flagsPath = shortPathWorkingDirectory + "\\tmp\\flags.ctx";
+                using (BinaryReader b = new BinaryReader(new FileStream(flagsPath, FileMode.Open, FileAccess.Read)))
                 {
                     int pos = 0;
                     byte[] tabChar = null;
@@ -456,8 +456,8 @@ namespace UserControlSdcardWriterReader
         {
             try
             {
-                string xmlflagpathIn = shortPathWorkingDirectory + "\\tmp\\station.ctx";
-                using (BinaryReader b = new BinaryReader(new FileStream(xmlflagpathIn, FileMode.Open, FileAccess.Read)))
+                string stationPath = shortPathWorkingDirectory + "\\tmp\\station.ctx";
+                using (BinaryReader b = new BinaryReader(new FileStream(stationPath, FileMode.Open, FileAccess.Read)))
                 {
                     Int32 pos = 0;
                     byte[] tabChar = null;
@@ -709,11 +709,11 @@ namespace UserControlSdcardWriterReader
 
                 /* Get the LocalMachine\7-zip\Path reg key */
                 RegistryKey lmkey = Registry.LocalMachine;
-                RegistryKey hello = lmkey.OpenSubKey("SOFTWARE");
-                hello = hello.OpenSubKey("7-Zip");
-                if (hello != null)
+                RegistryKey subKey = lmkey.OpenSubKey("SOFTWARE");
+                subKey = subKey.OpenSubKey("7-Zip");
+                if (subKey != null)
                 {
-                    info.FileName = hello.GetValue("Path").ToString() + "\\7z.exe";
+                    info.FileName = subKey.GetValue("Path").ToString() + "\\7z.exe";
                 }
                 else
                 {

@@ -301,21 +301,21 @@ namespace UserControlSdcardWriterReader
                 string dir = workingDirectory + @"\tmp\BinAppli";
                 // The apx path is fixed under workingDirectory; the fileName field is not used to
                 // build it.
-                string fileName1 = workingDirectory + @"\tmp\BinAppli" + @"\Station.apx";
+                string apxFile = workingDirectory + @"\tmp\BinAppli" + @"\Station.apx";
 
                 // The buffer is 64 bytes, but only the first 32 are read below, as eight UInt32
                 // signatures.
                 byte[] data = new byte[8 * 8];
                 byte[] date = new byte[8];
-                FileInfo test = new FileInfo(fileName1);
+                FileInfo apxInfo = new FileInfo(apxFile);
                 // This is the length of the file on disk, stored as Appli_A.Size. A missing file
                 // throws here, before the native calls.
-                fileSize = (UInt32)test.Length;
+                fileSize = (UInt32)apxInfo.Length;
 
                 // call unmanaged dll APX to get special informations out of the apx (signatures, date)
                 m_pNativeObject = CSApxApx_New();
                 // The same buffer is passed to Open and then to GetApxProperties, which fills it.
-                CSApxApx_Open(m_pNativeObject, fileName1, dir, data);
+                CSApxApx_Open(m_pNativeObject, apxFile, dir, data);
                 CSApxApx_GetApxProperties(m_pNativeObject, data, date);
 
                 // write informations into a list 
