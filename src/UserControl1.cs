@@ -189,7 +189,6 @@ namespace UserControlSdcardWriterReader
             try
             {
                 logTextBox.AppendText("read the apx binary from the sdcard to a file\r\n");
-                String pathAspBin = shortPathWorkingDirectory + "/tmp/BinAppli/sdcardRead.bin";
                 // The \\.\ prefix turns a drive letter such as "E:" into the raw device path that
                 // the disk size query opens.
                 String drive = (@"\\.\" + driveSdcard);
@@ -206,7 +205,7 @@ namespace UserControlSdcardWriterReader
                     
                     // The external reader takes the drive in "E:" form, so the listbox text is
                     // used here rather than the device path.
-                    driveSdcard = driveLstBx.Text.ToString();
+                    driveSdcard = driveLstBx.Text;
                     info.FileName = shortPathWorkingDirectory + "/psdread.exe";
                    // Arguments are drive, start offset and byte count; 0x200 reads one 512-byte
                    // block.
@@ -323,15 +322,13 @@ namespace UserControlSdcardWriterReader
                         br.Close();
 
 
-                        string pathAspBin = shortPathWorkingDirectory + "/tmp/BinAppli/BinFile.dat";
-
                         string off = "0x" + SdcardOffset.ToString("X8");
 
                         ProcessStartInfo infoWrite = new ProcessStartInfo();
                         infoWrite.FileName = shortPathWorkingDirectory + "/psdwrite.exe";
                         // Arguments are drive, file and offset; unlike the read call, the tool
                         // gets a file path and no length.
-                        infoWrite.Arguments = driveSdcard + " " + pathAspBin + " " + off;
+                        infoWrite.Arguments = driveSdcard + " " + embeddedFile + " " + off;
 
                         infoWrite.RedirectStandardOutput = true;
                         infoWrite.UseShellExecute = false;
@@ -509,7 +506,7 @@ namespace UserControlSdcardWriterReader
 
                         // Decode the macro we just found
                         macro = strBuilder.ToString();
-                        strBuilder.Remove(0, (int)length);
+                        strBuilder.Remove(0, length);
 
                         // Only sets a marker; a "BMX" string counts only when it comes after a
                         // "PROCESSOR" record.
@@ -606,9 +603,7 @@ namespace UserControlSdcardWriterReader
                                 // Keeps text up to and including "Mbyte", with line breaks turned
                                 // into spaces, so it fits on one log line.
                                 print = reply.Remove(retVal + 5);
-                                string print2 = print.Replace('\r', ' ');
-                                string print3 = print2.Replace('\n', ' ');
-                                logTextBox.AppendText(print3);
+                                logTextBox.AppendText(print.Replace('\r', ' ').Replace('\n', ' '));
                                 logTextBox.AppendText("\r\n");
                                 driveReady = true;
                             }
@@ -694,7 +689,7 @@ namespace UserControlSdcardWriterReader
 
             if (sdDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                fileNameTxtBx.Text = sdDialog.FileName.ToString();
+                fileNameTxtBx.Text = sdDialog.FileName;
             }
 
             // The extraction runs even when the dialog is cancelled, using whatever path is still
@@ -732,7 +727,7 @@ namespace UserControlSdcardWriterReader
                     Process process = Process.Start(info);
                     using (StreamReader reader = process.StandardOutput)
                     {
-                        string result = reader.ReadToEnd();
+                        reader.ReadToEnd();
                         logTextBox.AppendText("Done\r\n");
                     }
                     // The wait is capped at one second; output has already been read to the end at
@@ -768,7 +763,6 @@ namespace UserControlSdcardWriterReader
             try
             {
                 logTextBox.AppendText("read and analyze the header\r\n");
-                String pathAspBin = shortPathWorkingDirectory + "/tmp/BinAppli/sdcardRead.bin";
                 
                 String drive = (@"\\.\" + driveSdcard);
                 SdcardOffset = getSdcardOffset(drive);
@@ -778,7 +772,7 @@ namespace UserControlSdcardWriterReader
                     string off = "0x" + SdcardOffset.ToString("X8");
                     ProcessStartInfo info = new ProcessStartInfo();
 
-                    driveSdcard = driveLstBx.Text.ToString();
+                    driveSdcard = driveLstBx.Text;
                     info.FileName = shortPathWorkingDirectory + "/psdread.exe";
                     // The offset is moved to the header block only to build the argument, then
                     // restored so SdcardOffset still points at the image.
@@ -796,17 +790,14 @@ namespace UserControlSdcardWriterReader
 
                         logTextBox.AppendText(result);
                         // split the result depending on CR or space as separator
-                        string[] hexPattern = {};
-
                         // Split() with no arguments breaks on any whitespace, so line breaks and
                         // spaces both separate tokens.
-                        hexPattern = result.Split();
+                        string[] hexPattern = result.Split();
                         Boolean headerPossible = false;
                         Boolean firstValue = false;
 
                         int i = 0;
-                        UInt32[] buffer;
-                        buffer = new UInt32[1024];
+                        UInt32[] buffer = new UInt32[1024];
                         int tabCpt = 0;
 
                         foreach (string item in hexPattern)
@@ -833,7 +824,6 @@ namespace UserControlSdcardWriterReader
                                     if (firstValue == true)
                                     {
                                         // convert the hexa to value
-                                        uint value = UInt32.Parse(item, NumberStyles.HexNumber);
                                         buffer[tabCpt++] = UInt32.Parse(item, NumberStyles.HexNumber);
                                         i++;
                                         if (i == 16)

@@ -341,7 +341,7 @@ namespace UserControlSdcardWriterReader
                 CSApxApx_Close(m_pNativeObject);
                 CSApxApx_Delete(m_pNativeObject);
                 // Zeroing the pointer marks that no native object is held.
-                m_pNativeObject = (IntPtr)0;
+                m_pNativeObject = IntPtr.Zero;
             }
             catch (Exception e)
             {
